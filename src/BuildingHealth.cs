@@ -7,8 +7,9 @@ public class BuildingHealth : Health
 
     public bool BuildMode { get; set; }
 
-    private void Start()
+    protected override void Start()
     {
+        base.Start();
         BuildMode = false;
         // Each placed building raises the maximum population by _population once.
         FindObjectOfType<ResourceController>().PopulationResource.AddMaxAmount(_population);

@@ -4,7 +4,7 @@ public class Health : MonoBehaviour {
 	[SerializeField] private float _currentHealth;
 	[SerializeField] private float _health = 10.0f;
 
-	private void Start()
+	protected virtual void Start()
 	{
 		// A zero starting value means none was set, so it starts at the maximum.
 		if (Mathf.Approximately(_currentHealth, 0.0f))

@@ -17,8 +17,9 @@ public class UnitHealth : Health {
 			_tryToAddPopInStart = true;
 	}
 
-	private void Start()
+	protected override void Start()
 	{
+		base.Start();
 		if (_tryToAddPopInStart)
 			FindObjectOfType<ResourceController>().PopulationResource.ForceAddAmount(_population);
 	}
