@@ -70,8 +70,8 @@ public static class Program
                         Step();
                     break;
                 case "press":
-                    Press(a[1], a[2], a.Skip(3).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray(), output);
-                    Step();
+                    var args = a.Skip(3).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                    Step(() => Press(a[1], a[2], args, output));
                     break;
                 case "show": Show(output); break;
                 default: output.WriteLine($"Unknown command: {line}"); break;
@@ -83,10 +83,11 @@ public static class Program
         }
     }
 
-    // A frame; after one that loaded a scene, the new scene's first frame, so that the screen shows it.
-    private static void Step()
+    // A frame, with a UI button's click if any; after one that loaded a scene, the new scene's first
+    // frame, so that the screen shows it.
+    private static void Step(System.Action click = null)
     {
-        if (!Host.QuitRequested && Host.Frame())
+        if (!Host.QuitRequested && Host.Frame(click))
             Host.Frame();
     }
 

@@ -85,10 +85,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// HOST: one frame: Start where due, Update, the destroys asked for, a scene load asked for, then
-        /// the frame's input is cleared. Returns whether a scene was loaded.
+        /// HOST: one frame: Start where due, the host's UI event (a button's click) if any, Update, the
+        /// destroys asked for, a scene load asked for, then the frame's input is cleared. Returns whether
+        /// a scene was loaded.
         /// </summary>
-        public static bool Frame()
+        public static bool Frame(Action uiEvent = null)
         {
             foreach (var mb in Behaviours.ToList())
             {
@@ -97,6 +98,8 @@ namespace UnityEngine
                 mb.started = true;
                 Send(mb, "Start");
             }
+
+            uiEvent?.Invoke();
 
             foreach (var mb in Behaviours.ToList())
                 if (mb.started && Running(mb))
