@@ -48,8 +48,7 @@ public static class Program
                     break;
                 case "drag":
                     Mouse(a[1], a[2]);
-                    Input.SetMouseButton(0, true);
-                    Step();
+                    Button(0, true);
                     Mouse(a[3], a[4]);
                     Step();
                     Button(0, false);

@@ -30,12 +30,6 @@ namespace UnityEngine
             var unit = 2f * orthographicSize / Screen.height;
             return new Vector3(eye.x + (pos.x - Screen.width / 2f) * unit, eye.y + (pos.y - Screen.height / 2f) * unit, eye.z + pos.z);
         }
-
-        internal override void CopyFrom(Component source, Func<object, object> remap)
-        {
-            base.CopyFrom(source, remap);
-            orthographicSize = ((Camera)source).orthographicSize;
-        }
     }
 
     /// <summary>A blank placeholder of a given size.</summary>
@@ -138,8 +132,6 @@ namespace UnityEngine.UI
     public class Text : Component
     {
         public string text { get; set; }
-
-        internal override void CopyFrom(Component source, Func<object, object> remap) => text = ((Text)source).text;
     }
 }
 

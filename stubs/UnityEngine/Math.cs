@@ -71,8 +71,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && v.x == x && v.y == y && v.z == z;
 
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Bounds
