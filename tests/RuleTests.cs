@@ -43,7 +43,7 @@ public class RuleTests
         Play.Resources.WoodResource.ForceAddAmount(1000);
         Play.Run("key C");
         Play.Bridge(Play.ARight, Play.CLeft);
-        Play.Bridge(At(0.5f, 1), Play.BLeft);
+        Play.Bridge(Play.At(0.5f, 1), Play.BLeft);
         Play.Bridge(Play.ARight, Play.BLeft);
         var pathfinding = Object.FindObjectOfType<Pathfinding>();
         var path = pathfinding.GetTarget(new Vector2(-4, -2), new Vector2(3, -2), Play.Find("Platform A").GetComponent<PlatformBounds>());
@@ -53,7 +53,7 @@ public class RuleTests
         path = pathfinding.GetTarget(new Vector2(0, 1), new Vector2(3, -2), Play.Find("Platform C").GetComponent<PlatformBounds>());
         Assert.Equal(new Vector2(0.5f, 1), path.Target);
 
-        Play.Run("key C", Play.Click(-4, -2), $"click 1 {At(-0.8f, -2)}", "wait 15");
+        Play.Run("key C", Play.Click(-4, -2), Play.Click(-0.8f, -2, 1), "wait 15");
         Assert.Equal(new Vector2(-1.5f, -2), (Vector2)Play.Find("Worker").transform.position);
     }
 
@@ -113,8 +113,6 @@ public class RuleTests
         Assert.False(Object.FindObjectOfType<BuildingSpawner>().enabled);
         Assert.Null(Play.Find("House(Clone)"));
     }
-
-    private static string At(float x, float y) => Play.At(x, y);
 
     // Clicks two ends, then a right click cancels what stays in process after a refusal.
     private static void Attempt(string start, string end)

@@ -115,8 +115,10 @@ namespace UnityEngine
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) => Overlapping(pointA, pointB).ToArray();
 
         private static IEnumerable<Collider2D> Overlapping(Vector2 a, Vector2 b) =>
-            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && c.Area.min.x <= Math.Max(a.x, b.x) && c.Area.max.x >= Math.Min(a.x, b.x) &&
-                                                             c.Area.min.y <= Math.Max(a.y, b.y) && c.Area.max.y >= Math.Min(a.y, b.y));
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && Overlaps(c.Area, a, b));
+
+        private static bool Overlaps(Bounds area, Vector2 a, Vector2 b) =>
+            area.min.x <= Math.Max(a.x, b.x) && area.max.x >= Math.Min(a.x, b.x) && area.min.y <= Math.Max(a.y, b.y) && area.max.y >= Math.Min(a.y, b.y);
     }
 }
 

@@ -189,16 +189,20 @@ namespace UnityEngine
 
         internal static Component Add(GameObject go, Type type)
         {
+            var component = Attach(go, type);
+            if (component is MonoBehaviour mb && !_loading && InScene(go) && go.activeInHierarchy)
+                Wake(mb);
+            return component;
+        }
+
+        // A new component on the object, with no message.
+        private static Component Attach(GameObject go, Type type)
+        {
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = go;
             go.components.Add(component);
             if (component is MonoBehaviour mb)
-            {
                 Behaviours.Add(mb);
-                if (!_loading && InScene(go) && go.activeInHierarchy)
-                    Wake(mb);
-            }
-
             return component;
         }
 
@@ -225,14 +229,7 @@ namespace UnityEngine
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (var component in source.components.Skip(1))
-            {
-                var copy = (Component)Activator.CreateInstance(component.GetType(), true);
-                copy.gameObject = go;
-                go.components.Add(copy);
-                if (copy is MonoBehaviour mb)
-                    Behaviours.Add(mb);
-                map[component] = copy;
-            }
+                map[component] = Attach(go, component.GetType());
 
             foreach (var child in source.transform.children)
                 CopyTree(child.gameObject, go.transform, map);
