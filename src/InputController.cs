@@ -122,8 +122,8 @@ public class InputController : MonoBehaviour
 		float moveX = Furthest(Mathf.Clamp(Input.mousePosition.x - 10, -10, 0), Mathf.Clamp(Input.mousePosition.x - (_screenWidth - 10), 0, 10), 0) * 0.1f;
 		float moveY = Furthest(Mathf.Clamp(Input.mousePosition.y - 10, -10, 0), Mathf.Clamp(Input.mousePosition.y - (_screenHeight - 10), 0, 10), 0) * 0.1f;
 
-		// Mouse and arrow input each reset speed when idle; the source that started most recently
-		// moves the camera while both are active.
+		// The source that started most recently moves the camera while both are active; the speed
+		// goes back to the initial speed only when neither moves.
 		if (!Mathf.Approximately(moveX, 0) || !Mathf.Approximately(moveY, 0))
 		{
 			if (!_mouseMovement)
@@ -134,7 +134,6 @@ public class InputController : MonoBehaviour
 		}
 		else
 		{
-			_cameraSpeed = _initialCameraSpeed;
 			_mouseMovement = false;
 			_inputType = _arrowMovement ? InputTypes.Arrow : InputTypes.None;
 		}
@@ -149,7 +148,6 @@ public class InputController : MonoBehaviour
 		}
 		else
 		{
-			_cameraSpeed = _initialCameraSpeed;
 			_arrowMovement = false;
 			_inputType = _mouseMovement ? InputTypes.Mouse : InputTypes.None;
 		}
@@ -171,6 +169,10 @@ public class InputController : MonoBehaviour
 			// Speed grows by the acceleration per second while moving and stays between the
 			// initial and maximum speeds.
 			_cameraSpeed = Mathf.Clamp(_cameraSpeed + Time.deltaTime * _cameraAcceleration, _initialCameraSpeed, _maxCameraSpeed);
+		}
+		else
+		{
+			_cameraSpeed = _initialCameraSpeed;
 		}
 		
 		Vector3 newPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);

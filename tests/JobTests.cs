@@ -56,7 +56,9 @@ public class JobTests
         Play.Scene();
         var camera = Camera.main.transform;
         Play.Run("hold RightArrow", "wait 1");
-        Assert.True(camera.position.x > 0);
+        var first = camera.position.x;
+        Play.Run("wait 1");
+        Assert.True(first > 0 && camera.position.x - first > first);
         Play.Run("wait 30", "release RightArrow");
         Assert.Equal(20 - 5 * 1600 / 900f, camera.position.x, 4);
         Play.Run("mouse 5 450", "wait 1", "mouse 800 450");
