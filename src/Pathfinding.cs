@@ -69,7 +69,7 @@ public class Pathfinding : MonoBehaviour
                 continue;
             }
 
-            var pathDistance = path.GetDistanceToTarget();
+            var pathDistance = path.GetDistanceToTarget() + nodeConnection.Distance;
             // Ties replace the previous best, so a later equal path wins.
             if (shortestPath.GetNextTargetPath() != null && shortestPath.GetDistanceToTarget() < pathDistance)
             {
@@ -123,9 +123,9 @@ public class Pathfinding : MonoBehaviour
 
     private static Path GetTargetOnSamePlatform(BridgeBounds platformBounds, float targetX)
     {
-        // A bridge uses its centre to choose an end, so a target anywhere on the bridge sends the
-        // unit to an end node.
-        var leftOrRight = platformBounds.transform.position.x > targetX ? platformBounds.LeftNode : platformBounds.RightNode;
+        // A bridge uses its centre, the middle of its nodes' x, to choose an end, so a target
+        // anywhere on the bridge sends the unit to an end node.
+        var leftOrRight = (platformBounds.LeftNode.Location.x + platformBounds.RightNode.Location.x) / 2 > targetX ? platformBounds.LeftNode : platformBounds.RightNode;
         return new Path(leftOrRight, platformBounds.NodeConnection);
     }
 

@@ -55,6 +55,25 @@ public class RuleTests
 
         Play.Run("key C", Play.Click(-4, -2), Play.Click(-0.8f, -2, 1), "wait 15");
         Assert.Equal(new Vector2(-1.5f, -2), (Vector2)Play.Find("Worker").transform.position);
+
+        // A long first edge does not hide the shorter way: 3.61 + 0.1 over the first bridge, 3.16 + 0.9 over the second.
+        Play.Scene();
+        Play.Run("key C");
+        Play.Bridge(Play.ARight, Play.At(0.5f, 1));
+        Play.Bridge(Play.ARight, Play.CLeft);
+        Play.Run(Play.Click(0, 0, 1), Play.Click(-4, -2), Play.Click(0.4f, 1, 1), "wait 14");
+        Assert.Equal("BridgeParent", Play.Find("Worker").transform.parent.name);
+        Play.Run("wait 20");
+        Assert.Equal(new Vector2(0.4f, 1), (Vector2)Play.Find("Worker").transform.position);
+
+        // On a bridge centred at x -1, a click off the platforms at x -0.8 sends the unit to the C end.
+        Play.Scene();
+        Play.Run("key C");
+        Play.Bridge(Play.ARight, Play.CLeft);
+        Play.Run(Play.Click(0, 0, 1), Play.Click(-4, -2), Play.Click(0.1f, 1, 1), "wait 20");
+        Assert.Equal("BridgeParent", Play.Find("Worker").transform.parent.name);
+        Play.Run(Play.Click(-0.8f, -2.5f, 1), "wait 20");
+        Assert.Equal(new Vector2(-0.5f, 1), (Vector2)Play.Find("Worker").transform.position);
     }
 
     [Fact]
