@@ -160,8 +160,8 @@ public class SelectionController : MonoBehaviour
             if (_selectables.Count == 0)
             {
                 // If the click hit nothing, the previous set comes back; without Shift this is
-                // null.
-                _selectables = formerSelectables;
+                // an empty set.
+                _selectables = formerSelectables ?? new HashSet<Selectable>();
                 return false;
             }
             var firstSelectable = _selectables.First();

@@ -182,6 +182,12 @@ public class JobTests
     public void DeleteDestroysTheFirstOrWithShiftEverySelectedButNoResource()
     {
         Play.Scene();
+        var log = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(log);
+        Play.Run(Play.Click(0, 4), "key Delete", "hold LeftShift", Play.Click(0, 4), "release LeftShift");
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Error", log.ToString());
         Play.Run(Play.Click(-2.5f, -2), "key Delete");
         Assert.NotNull(Play.Find("Bush"));
         Play.Run(Play.Click(-7, -2), "key N", "key N", "key X", "key Delete");
