@@ -96,7 +96,7 @@ public static class Scenes
         return box;
     }
 
-    // A sprite with a collider of the same size, and a child "Bounds" that marks out its area.
+    // A sprite with a collider of the same size.
     private static GameObject Solid(string name, float x, float y, float width, float height, Transform parent = null)
     {
         var go = Make(name, x, y, parent);

@@ -61,7 +61,7 @@ public class RuleTests
         Play.Run("key C");
         Play.Bridge(Play.ARight, Play.At(0.5f, 1));
         Play.Bridge(Play.ARight, Play.CLeft);
-        Play.Run(Play.Click(0, 0, 1), Play.Click(-4, -2), Play.Click(0.4f, 1, 1), "wait 14");
+        Play.Run("key C", Play.Click(-4, -2), Play.Click(0.4f, 1, 1), "wait 14");
         Assert.Equal("BridgeParent", Play.Find("Worker").transform.parent.name);
         Play.Run("wait 20");
         Assert.Equal(new Vector2(0.4f, 1), (Vector2)Play.Find("Worker").transform.position);
@@ -70,7 +70,7 @@ public class RuleTests
         Play.Scene();
         Play.Run("key C");
         Play.Bridge(Play.ARight, Play.CLeft);
-        Play.Run(Play.Click(0, 0, 1), Play.Click(-4, -2), Play.Click(0.1f, 1, 1), "wait 20");
+        Play.Run("key C", Play.Click(-4, -2), Play.Click(0.1f, 1, 1), "wait 20");
         Assert.Equal("BridgeParent", Play.Find("Worker").transform.parent.name);
         Play.Run(Play.Click(-0.8f, -2.5f, 1), "wait 20");
         Assert.Equal(new Vector2(-0.5f, 1), (Vector2)Play.Find("Worker").transform.position);
