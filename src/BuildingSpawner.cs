@@ -36,8 +36,10 @@ public class BuildingSpawner : MonoBehaviour {
 	public void SetCurrentBuilding(GameObject building)
 	{
 		// Re-enables the spawner, since cancelling disables it and Update would otherwise never
-		// run again.
+		// run again; the former building's preview goes, so the next one is of the chosen building.
 		this.enabled = true;
+		if (_currentGo)
+			DestroyImmediate(_currentGo);
 		_currentBuilding = building;
 	}
 

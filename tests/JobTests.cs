@@ -100,6 +100,9 @@ public class JobTests
         Play.Run(Play.Click(3, -2));
         Assert.NotNull(Play.Find("Barracks(Clone)"));
         Assert.Null(Play.Find("House(Clone)"));
+        // The Barracks' preview that follows the mouse gives way to the House chosen next.
+        Play.Run("press StancesPanel 0", Play.Click(6, -2));
+        Assert.Equal("Platform B", Play.Find("House(Clone)").transform.parent?.name);
     }
 
     [Fact]
