@@ -152,7 +152,9 @@ public class SelectionController : MonoBehaviour
             HashSet<Selectable> formerSelectables = null;
             if (CheckShift())
             {
+                // The hits are gathered apart from the former set, so only the clicked object joins it.
                 formerSelectables = _selectables;
+                _selectables = new HashSet<Selectable>();
             }
             // On a click only one of the hit objects is kept, so overlapping sprites do not all
             // get selected.
@@ -165,6 +167,12 @@ public class SelectionController : MonoBehaviour
                 return false;
             }
             var firstSelectable = _selectables.First();
+            // A clicked object of a higher kind replaces the former set, which is deselected below.
+            if (formerSelectables != null && formerSelectables.Any(selectable => selectable.Type < firstSelectable.Type))
+            {
+                _selectables.UnionWith(formerSelectables);
+                formerSelectables = null;
+            }
             foreach (var selectable in _selectables)
             {
                 selectable.Deselect();

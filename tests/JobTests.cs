@@ -136,7 +136,10 @@ public class JobTests
         Play.Run($"drag {Play.At(-8, -1)} {Play.At(-2, -3)}");
         Assert.Equal((false, true, false), (Play.Green("House"), Play.Green("Worker"), Play.Green("Bush")));
         Play.Run(Play.Click(-2.5f, -2), "hold LeftShift", Play.Click(-7, -2), "release LeftShift");
-        Assert.Equal((true, false, true), (Play.Green("House"), Play.Green("Worker"), Play.Green("Bush")));
+        Assert.Equal((true, false, false), (Play.Green("House"), Play.Green("Worker"), Play.Green("Bush")));
+        // Of two Workers trained on one spot, a Shift+click adds one.
+        Play.Run("key N", "key N", Play.Click(-4, -2), "hold LeftShift", Play.Click(-6, -2), "release LeftShift");
+        Assert.Single(Host.SceneObjects(), go => go.name == "Worker(Clone)" && go.GetComponent<Selectable>().GetRenderer().color.Equals(Color.green));
         Play.Run("key X");
         Assert.True(Play.Green("Worker"));
     }
