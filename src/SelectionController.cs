@@ -485,13 +485,12 @@ public class SelectionController : MonoBehaviour
     }
     
     /// <summary>
-    /// Removing null drops at most one destroyed entry from the HashSet, because they all share the
-    /// null key.
+    /// Drops every destroyed entry; each keeps its own hash code, so only a null test finds them.
     /// </summary>
     private void NullRefreshSelectables()
     {
         _nullRefresh = false;
-        _selectables.Remove(null);
+        _selectables.RemoveWhere(selectable => !selectable);
         SetSpawnableUnitsToUi();
     }
     
