@@ -94,7 +94,8 @@ public class SelectionController : MonoBehaviour
         
         foreach (var selectable in _selectables)
         {
-            if (!selectable)
+            // A building without a UnitSpawner trains nothing, as on the action panel.
+            if (!selectable || !selectable.GetComponent<UnitSpawner>())
             {
                 continue;
             }
@@ -309,6 +310,11 @@ public class SelectionController : MonoBehaviour
             if (selectable)
             {
                 var unitSpawner = selectable.gameObject.GetComponent<UnitSpawner>();
+                if (!unitSpawner)
+                {
+                    continue;
+                }
+
                 foreach (var spawnableObject in unitSpawner.GetSpawnableUnits())
                 {
                     unitSpawner.Spawn(spawnableObject, GetComponent<ResourceController>());
