@@ -73,6 +73,6 @@ public class BridgeBounds : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		NodeConnection.Destroy();
+		NodeConnection?.Destroy();
 	}
 }
