@@ -208,11 +208,11 @@ public class SelectionController : MonoBehaviour
             return false;
         }
         
-        // The old members are not deselected here; only units are added, and the type changes only
-        // if at least one unit was found.
+        // The old members are deselected; only units are added, and the type changes only if at
+        // least one unit was found.
         var goArray = FindObjectsOfType<Selectable>();
         
-        _selectables = new HashSet<Selectable>();
+        RefreshSelectables(_selectableType);
             
         for (var i = 0; i < goArray.Length; i++)
         {
