@@ -153,7 +153,8 @@ public class SelectionController : MonoBehaviour
             HashSet<Selectable> formerSelectables = null;
             if (CheckShift())
             {
-                // The hits are gathered apart from the former set, so only the clicked object joins it.
+                // The hits are gathered apart from the former set, so only the clicked object
+                // joins it.
                 formerSelectables = _selectables;
                 _selectables = new HashSet<Selectable>();
             }
