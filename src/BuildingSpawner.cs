@@ -10,7 +10,7 @@ public class BuildingSpawner : MonoBehaviour {
 	private GameObject  _currentGo;
 	private GameObject  _currentBuilding;
 	private BuildingGod _buildingGod;
-	private PlatformBounds[] _platformBoundses;
+	private PlatformBounds[] _platformBounds;
 
 	private void Start()
 	{
@@ -18,7 +18,7 @@ public class BuildingSpawner : MonoBehaviour {
 		// Starts with the first building so a preview exists even before any button is pressed.
 		_currentBuilding = _buildingGod.GetAllBuildings().First();
 		_camera = GetComponentInChildren<Camera>();
-		_platformBoundses = FindObjectsOfType<PlatformBounds>();
+		_platformBounds = FindObjectsOfType<PlatformBounds>();
 	}
 
 	private void Update()
@@ -59,9 +59,9 @@ public class BuildingSpawner : MonoBehaviour {
 		Vector2 pos = ray.origin;
 
 		bool wasIntersectedPlatform = false;
-		for (int i = 0; i < _platformBoundses.Length; i++)
+		for (int i = 0; i < _platformBounds.Length; i++)
 		{
-			Bounds bounds = _platformBoundses[i].Bounds;
+			Bounds bounds = _platformBounds[i].Bounds;
 			if (!bounds.Contains(pos)) continue;
 			wasIntersectedPlatform = true;
 			
@@ -69,7 +69,7 @@ public class BuildingSpawner : MonoBehaviour {
 			{
 				// The preview is parented to the platform under the cursor and stays inactive as a
 				// building until placed.
-				_currentGo = Instantiate(_currentBuilding, _platformBoundses[i].transform);
+				_currentGo = Instantiate(_currentBuilding, _platformBounds[i].transform);
 				
 				_currentGo.GetComponent<BuildingHealth>().enabled = false;
 				_currentGo.GetComponent<BuildingHealth>().BuildMode = true;
@@ -79,16 +79,16 @@ public class BuildingSpawner : MonoBehaviour {
 			float newPosX = 0.5f * Mathf.Round(2.0f * pos.x);
 			// Keeps a half unit of margin on each side, e.g. platform x from 0 to 4 gives a range
 			// of 0.5 to 3.5.
-			newPosX = Mathf.Clamp(newPosX, _platformBoundses[i].Bounds.min.x + 0.5f, _platformBoundses[i].Bounds.max.x - 0.5f);
+			newPosX = Mathf.Clamp(newPosX, _platformBounds[i].Bounds.min.x + 0.5f, _platformBounds[i].Bounds.max.x - 0.5f);
 			
 			_currentGo.transform.position = new Vector2(
 				newPosX,
-				_platformBoundses[i].transform.position.y
+				_platformBounds[i].transform.position.y
 				);
 			
 			// Stops the search after the first platform holding the cursor, so overlapping
 			// platforms never place twice.
-			if (BuildingFailedNoResources(_platformBoundses[i])) return;
+			if (BuildingFailedNoResources(_platformBounds[i])) return;
 			break;
 		}
 
