@@ -105,7 +105,7 @@ public class Pathfinding : MonoBehaviour
         return GetTargetOnSamePlatform(platformBounds, target.x);
     }
     
-    public Path GetTarget(Vector2 start, Vector2 target, BridgeBounds platformBounds)
+    public Path GetTarget(Vector2 start, Vector2 target, BridgeBounds bridgeBounds)
     {
         for (var index = 0; index < _platformBounds.Length; index++)
         {
@@ -115,18 +115,18 @@ public class Pathfinding : MonoBehaviour
             }
 
             var targetLocation = new Vector2(target.x, _platformBounds[index].transform.position.y);
-            return FindPath(platformBounds.NodeConnection, _platformBounds[index].NodeConnection, start, targetLocation);
+            return FindPath(bridgeBounds.NodeConnection, _platformBounds[index].NodeConnection, start, targetLocation);
         }
 
-        return GetTargetOnSamePlatform(platformBounds, target.x);
+        return GetTargetOnSamePlatform(bridgeBounds, target.x);
     }
 
-    private static Path GetTargetOnSamePlatform(BridgeBounds platformBounds, float targetX)
+    private static Path GetTargetOnSamePlatform(BridgeBounds bridgeBounds, float targetX)
     {
         // A bridge uses its centre, the middle of its nodes' x, to choose an end, so a target
         // anywhere on the bridge sends the unit to an end node.
-        var leftOrRight = (platformBounds.LeftNode.Location.x + platformBounds.RightNode.Location.x) / 2 > targetX ? platformBounds.LeftNode : platformBounds.RightNode;
-        return new Path(leftOrRight, platformBounds.NodeConnection);
+        var leftOrRight = (bridgeBounds.LeftNode.Location.x + bridgeBounds.RightNode.Location.x) / 2 > targetX ? bridgeBounds.LeftNode : bridgeBounds.RightNode;
+        return new Path(leftOrRight, bridgeBounds.NodeConnection);
     }
 
     private static Path GetTargetOnSamePlatform(PlatformBounds platformBounds, float targetX)
