@@ -241,12 +241,12 @@ public class BridgeConstructor : MonoBehaviour
 
 			_endVector2 = endNode.Location;
 			// Segment count: with 4 prefabs per unit and a 2.3 unit gap, ceil(9.2) gives 10 steps.
-			float fltXDistance = Mathf.Ceil(_prefabsPerUnit * Mathf.Abs(_startNode.Location.x - _endVector2.x));
+			float xDistance = Mathf.Ceil(_prefabsPerUnit * Mathf.Abs(_startNode.Location.x - _endVector2.x));
 			Vector2 directionVector = _endVector2 - _startNode.Location;
 
 			// Height per segment; a larger step than the allowed difference rejects the bridge
 			// instead of clamping it as the preview does.
-			directionVector.y /= fltXDistance;
+			directionVector.y /= xDistance;
 
 			if (directionVector.y > _prefabMaxHeightDifference || directionVector.y < -_prefabMaxHeightDifference)
 			{
@@ -255,14 +255,14 @@ public class BridgeConstructor : MonoBehaviour
 
 			directionVector.x = directionVector.x > 0 ? 1 : directionVector.x < 0 ? -1 : 0;
 
-			if (fltXDistance > _bridgeMaxDistance)
+			if (xDistance > _bridgeMaxDistance)
 			{
 				return false;
 			}
 
 			// Segments 0 through the count inclusive are placed, so price is one more than the
 			// count: 10 steps at 5 wood cost 55.
-			int totalPrice = (int)(fltXDistance) * _bridgeWoodPrice + _bridgeWoodPrice;
+			int totalPrice = (int)xDistance * _bridgeWoodPrice + _bridgeWoodPrice;
 
 			if (_woodResource.Amount < totalPrice)
 			{
@@ -270,7 +270,7 @@ public class BridgeConstructor : MonoBehaviour
 			}
 
 			_woodResource.ReduceAmount(totalPrice);
-			CreateBridge(endNode, fltXDistance, directionVector);
+			CreateBridge(endNode, xDistance, directionVector);
 			_bridgeGameObjects[0].SetActive(true);
 			return true;
 		}
@@ -349,19 +349,19 @@ public class BridgeConstructor : MonoBehaviour
 
 	private void PlacePreviewPrefabs()
 	{
-		float fltXDistance = Mathf.Ceil(_prefabsPerUnit * Mathf.Abs(_startNode.Location.x - _endVector2.x));
+		float xDistance = Mathf.Ceil(_prefabsPerUnit * Mathf.Abs(_startNode.Location.x - _endVector2.x));
 		Vector2 directionVector = _endVector2 - _startNode.Location;
 
 		directionVector.x = directionVector.x > 0 ? 1 : directionVector.x < 0 ? -1 : 0;
 		// Unlike the built bridge, the preview clamps the slope and stops adding pieces once the
 		// running price exceeds the wood held.
-		directionVector.y = Mathf.Clamp(directionVector.y / fltXDistance, -_prefabMaxHeightDifference, _prefabMaxHeightDifference);
+		directionVector.y = Mathf.Clamp(directionVector.y / xDistance, -_prefabMaxHeightDifference, _prefabMaxHeightDifference);
 
 		int totalPrice = _bridgeWoodPrice;
 
 		for (int i = 0; i < _bridgeMaxDistance; i++)
 		{
-			if (i <= fltXDistance && totalPrice <= _woodResource.Amount)
+			if (i <= xDistance && totalPrice <= _woodResource.Amount)
 			{
 				totalPrice += _bridgeWoodPrice;
 				_bridgeGameObjects[i].SetActive(true);
