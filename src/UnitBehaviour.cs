@@ -69,7 +69,7 @@ public class UnitBehaviour : MonoBehaviour {
 	    if (_path == null && old != null)
 		    _path = new Path(old.Node, old.NodeConnection);
 	    // With no path the unit stays where it is.
-	    _target = _path == null ? (_target = transform.position) : (Vector3)_path.Target;
+	    _target = _path == null ? transform.position : (Vector3)_path.Target;
     }
 
     public Vector2 GetTarget()
