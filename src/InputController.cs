@@ -175,7 +175,7 @@ public class InputController : MonoBehaviour
 			_cameraSpeed = _initialCameraSpeed;
 		}
 		
-		Vector3 newPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+		Vector3 newPosition = transform.position;
 		// Keeps the view inside the background; a background smaller than the view makes the clamp
 		// range inverted.
 		newPosition.x = Mathf.Clamp(newPosition.x, _leftBound + _camHorOffset, _rightBound - _camHorOffset);
