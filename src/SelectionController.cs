@@ -211,19 +211,19 @@ public class SelectionController : MonoBehaviour
         
         // The old members are deselected; only units are added, and the type changes only if at
         // least one unit was found.
-        var goArray = FindObjectsOfType<Selectable>();
+        var allSelectables = FindObjectsOfType<Selectable>();
         
         RefreshSelectables(_selectableType);
             
-        for (var i = 0; i < goArray.Length; i++)
+        for (var i = 0; i < allSelectables.Length; i++)
         {
-            if (goArray[i].Type != Selectable.Types.Unit)
+            if (allSelectables[i].Type != Selectable.Types.Unit)
             {
                 continue;
             }
 
-            _selectables.Add(goArray[i]);
-            goArray[i].Select(true);
+            _selectables.Add(allSelectables[i]);
+            allSelectables[i].Select(true);
         }
 
         if (_selectables.Count > 0)
