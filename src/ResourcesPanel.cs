@@ -24,12 +24,12 @@ public class ResourcesPanel : MonoBehaviour {
     private void Update()
     {
         if (_isDisabled) return;
-        SetTextIfAmountChanged(_foodText,       _resourceController.FoodResource);
-        SetTextIfAmountChanged(_woodText,       _resourceController.WoodResource);
-        SetTextIfAmountChanged(_populationText, _resourceController.PopulationResource);
+        SetResourceText(_foodText,       _resourceController.FoodResource);
+        SetResourceText(_woodText,       _resourceController.WoodResource);
+        SetResourceText(_populationText, _resourceController.PopulationResource);
     }
     
-    private static void SetTextIfAmountChanged(Text text, PlayerResource resource)
+    private static void SetResourceText(Text text, PlayerResource resource)
     {
         if (text == null)
         {
